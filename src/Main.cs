@@ -88,6 +88,28 @@ public class Main : MonoBehaviour
 
     public string ConfirmMethod;
 
+	// Reward ids for ShowReward; each is granted once, under the key "RewardGranted" + id.
+	public static class RewardId
+	{
+		public const int AutoShot = 0;
+		public const int DoubleHealth = 1;
+	}
+
+	// Indices into GUIElements of the windows that Level opens.
+	public enum GUI_Elements
+	{
+		LevelFailed = 4,
+		CollectedCrystals = 10
+	}
+
+	// Scene numbers that Level loads: the respite (shop) screen is 2, survival is 4.
+	public enum Locations
+	{
+		Adventure = 2,
+		Shop = 2,
+		Survival = 4
+	}
+
 	void Awake()
 	{
 		// Without this the controller, its coroutines and its window references would be lost when
@@ -969,7 +991,7 @@ public class Main : MonoBehaviour
 	/// </summary>
 	public IEnumerator SwitchToLevel(int levelId, float timeDelay, bool damping)
 	{
-		gameObject.GetComponent<SoundBox>().StopMusic();
+		StartCoroutine(gameObject.GetComponent<SoundBox>().StopMusic());
 		CanPressButton = false;
 		// When damping is requested with a delay under 0.5, WaitForSeconds gets a negative value
 		// and the fade still runs.
@@ -1095,7 +1117,7 @@ public class Main : MonoBehaviour
 			
 			if(method == "MainMenu")
 			{
-				gameObject.GetComponent<SoundBox>().StopMusic();
+				StartCoroutine(gameObject.GetComponent<SoundBox>().StopMusic());
 				StartCoroutine(SwitchToLevel(1, 0.3f, true));
 			}
 			if(method == "ShowPauseWindow")
@@ -1572,7 +1594,7 @@ public class Main : MonoBehaviour
 
 			PitchAllSound(false);
 			
-			gameObject.GetComponent<SoundBox>().StopMusic();
+			StartCoroutine(gameObject.GetComponent<SoundBox>().StopMusic());
 
 			gameObject.GetComponent<SoundBox>().SoundEffects.audio.Stop();
 

@@ -1,0 +1,54 @@
+// Stand-in for the game's scenes (not the game's own): registers with the engine stand-in's host a
+// builder for every scene the game loads, and the Resources prefabs. Only what the scripts look up.
+using UnityEngine;
+using static Scenes.Build;
+
+namespace Scenes
+{
+	public static class Game
+	{
+		/// <summary>Resets the engine, registers the scenes and Resources, and loads scene 0.</summary>
+		public static void Boot()
+		{
+			Register();
+			Host.Start(0);
+		}
+
+		public static void Register()
+		{
+			Host.Reset();
+			GameObject main = Host.Asset(Prefabs.Main);
+			Host.Scene(0, () => Common(main));
+			Host.Scene(1, () => MainMenu(main));
+		}
+
+		/// <summary>Scene 1: the menu's buttons, the play buttons, the rewards window and a title.</summary>
+		static void MainMenu(GameObject main)
+		{
+			Common(main).Clips("CameraShowRewards", "CameraCloseRewards");
+			GameObject menu = Obj("MainMenu", null, 0, 0);
+			Language(Obj("Title", menu, 0, 4), "Magic defence", "Магическая защита").EngPosX = 0.5f;
+			GameObject buttons = Obj("Buttons", menu, 0, 0);
+			buttons.Clips("ButtonsAppear");
+			Button("Play", "Play", buttons, 0, 2, "Play", "Играть");
+			Button("Options", "Options", buttons, 0, 1, "Options", "Настройки");
+			Button("Exit", "Exit", buttons, 0, 0, "Exit", "Выход");
+			Button("BuyFull", "BuyFull", buttons, 0, -1, "Full version", "Полная версия").GetComponent<SetTextLanguage>().RusScaleX = 0.8f;
+			Button("GoFacebook", "GoFacebook", buttons, 0, -2, "Facebook", "Facebook");
+			Button("ChangeLanguage", "ChangeLanguage", buttons, -6, -4, "Русский", "English");
+			Button("ShowRewards", "ShowRewards", buttons, 6, -4, "Rewards", "Награды");
+			GameObject play = Obj("ButtonsPlay", menu, 0, 0);
+			Button("PlayAdventure", "PlayAdventure", play, 0, 2, "Adventure", "Приключение");
+			Button("PlaySurvival", "PlaySurvival", play, 0, 1, "Survival", "Выживание");
+			Button("PlayBottles", "PlayBottles", play, 0, 0, "Bottles", "Бутылки");
+			Button("PlayBack", "PlayBack", play, 0, -2, "Back", "Назад");
+			play.SetActiveRecursively(false);
+			GameObject rewards = Obj("Rewards", null, -6, 0);
+			RewardsWindow window = rewards.Add<RewardsWindow>();
+			window.Stars = new GameObject[6];
+			for (int i = 0; i < 6; i++)
+				window.Stars[i] = Quad("Star" + i, rewards, -1 + (i % 3), 3 - (i / 3));
+			Button("CloseRewards", "CloseRewards", rewards, 0, -3, "Back", "Назад");
+		}
+	}
+}

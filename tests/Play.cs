@@ -1,0 +1,39 @@
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Drives the game as a player would, through the engine stand-in's frame loop.</summary>
+static class Play
+{
+	/// <summary>A fresh engine with the scenes registered; prefs may be set before Start.</summary>
+	public static void Fresh(string culture = "en-US")
+	{
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
+		Scenes.Game.Register();
+	}
+
+	/// <summary>Boots from scene 0 and waits for the main menu.</summary>
+	public static Main ToMenu()
+	{
+		Host.Start(0);
+		Host.Run(3.2f);
+		Assert.Equal(1, Application.loadedLevel);
+		return Main;
+	}
+
+	public static Main Main { get { return GameObject.Find("Main").GetComponent<Main>(); } }
+
+	public static void Click(string path)
+	{
+		Assert.True(Host.Click(GameObject.Find(path)), "cannot click " + path);
+	}
+
+	public static string Text(string path) { return GameObject.Find(path).GetComponent<TextMesh>().text; }
+
+	public static int Count<T>() where T : Component { return Object.FindSceneObjectsOfType(typeof(T)).Length; }
+
+	public static void NoErrors() { Assert.Empty(Host.Errors.Select(e => e.ToString())); }
+}
