@@ -5,6 +5,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+/// <summary>Every test ends with no script exception reported.</summary>
+public abstract class GameTest : System.IDisposable
+{
+	public void Dispose() { Play.NoErrors(); }
+}
+
 /// <summary>Drives the game as a player would, through the engine stand-in's frame loop.</summary>
 static class Play
 {

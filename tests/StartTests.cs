@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class StartTests
+public class StartTests : GameTest
 {
 	[Fact]
 	public void BootCreatesOneMainThatLoadsTheMenuAfterThreeSeconds()
@@ -22,7 +22,6 @@ public class StartTests
 		Assert.Equal("Music2", sound.SoundMusic.audio.clip.name);
 		Assert.True(sound.SoundMusic.audio.isPlaying);
 		Assert.Equal("ButtonsAppear", GameObject.Find("MainMenu/Buttons").animation.Playing);
-		Play.NoErrors();
 	}
 
 	[Fact]
@@ -64,6 +63,5 @@ public class StartTests
 		Assert.True(main.Staffs[2].Bought);
 		Assert.Equal(2, main.CurrentStaff);
 		Assert.Equal(0.8f, AudioListener.volume, 3);
-		Play.NoErrors();
 	}
 }

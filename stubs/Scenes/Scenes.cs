@@ -20,6 +20,7 @@ namespace Scenes
 			GameObject main = Host.Asset(Prefabs.Main);
 			Host.Scene(0, () => Common(main));
 			Host.Scene(1, () => MainMenu(main));
+			Host.Scene(2, () => Respite(main));
 		}
 
 		/// <summary>Scene 1: the menu's buttons, the play buttons, the rewards window and a title.</summary>
@@ -49,6 +50,37 @@ namespace Scenes
 			for (int i = 0; i < 6; i++)
 				window.Stars[i] = Quad("Star" + i, rewards, -1 + (i % 3), 3 - (i / 3));
 			Button("CloseRewards", "CloseRewards", rewards, 0, -3, "Back", "Назад");
+		}
+
+		/// <summary>
+		/// Scene 2, the respite: its buttons along the bottom, the crystal counter, the day label, and in
+		/// the world that GameCamera shows the trophies, the staff and the reading mage.
+		/// </summary>
+		static void Respite(GameObject main)
+		{
+			Common(main);
+			GameObject menu = Obj("RespiteMenu", null, 0, 0);
+			Text("LevelText", menu, 0, 4.5f);
+			GameObject buttons = Obj("Buttons", menu, 0, 0);
+			string[] shops = { "ShowSpells", "ShowMageStaff", "ShowTalentsWindow", "ShowMonstersWindow", "ShowRunes", "StartAdventure", "MainMenu" };
+			for (int i = 0; i < shops.Length; i++)
+				Button(shops[i], shops[i], buttons, -7 + 2.3f * i, -4.4f);
+			GameObject crystals = Obj("Crystals", null, -7, 4.5f);
+			crystals.Clips("CrystalsCounter");
+			Text("CrystalsCount", crystals, 0, 0);
+			GameObject world = Obj("GameCamera", null, 100, 0, -10);
+			world.Add<Camera>();
+			TrophiesInit trophies = Obj("Trophies", null, 100, 2).Add<TrophiesInit>();
+			trophies.Trophies = new GameObject[6];
+			for (int i = 0; i < 6; i++)
+			{
+				trophies.Trophies[i] = Obj("Trophie" + i, trophies.gameObject, -5 + 2 * i, 0).Box(1, 1);
+				trophies.Trophies[i].tag = "Trophie";
+				trophies.Trophies[i].Add<Trophie>();
+				trophies.Trophies[i].Clips("TrophieTurn");
+			}
+			Obj("Staff0Respite", null, 104, -1).Box(0.5f, 2).Clips("StaffTakenAway");
+			Obj("PlayerRespite", null, 97, -1).Add<PlayerRespiteAnim>().gameObject.Clips("PlayerReadBook0", "PlayerReadBook1");
 		}
 	}
 }
