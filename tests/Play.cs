@@ -43,3 +43,30 @@ static class Play
 
 	public static void NoErrors() { Assert.Empty(Host.Errors.Select(e => e.ToString())); }
 }
+
+static class Respite
+{
+	/// <summary>Boots with tips off (unless asked) and the given prefs, then loads the respite from the menu.</summary>
+	public static Main Arrive(bool tips = false, params (string key, int value)[] prefs)
+	{
+		Play.Fresh();
+		PlayerPrefs.SetInt("ShowTips", tips ? 1 : 0);
+		foreach ((string key, int value) in prefs)
+			PlayerPrefs.SetInt(key, value);
+		Main main = Play.ToMenu();
+		Play.Click("MainMenu/Buttons/Play");
+		Play.Click("MainMenu/ButtonsPlay/PlayAdventure");
+		Host.Run(0.8f);
+		Assert.Equal(2, Application.loadedLevel);
+		return main;
+	}
+
+	/// <summary>Clicks a shop button and lets the window start.</summary>
+	public static void Open(string shop)
+	{
+		Play.Click("RespiteMenu/Buttons/" + shop);
+		Host.Step();
+	}
+
+	public static Vector2 Uv(string path) { return GameObject.Find(path).GetComponent<MeshFilter>().mesh.uv[0]; }
+}
