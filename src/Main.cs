@@ -1786,6 +1786,9 @@ public class Main : MonoBehaviour
 				else
 				{
 					Destroy(slotGO);
+					// Destroy lands at the end of the frame; the entry is cleared now so that readers
+					// of Slots skip the empty slot in this frame too.
+					MagicSlots.GetComponent<SlotsWindow>().Slots[x] = null;
 				}
 			}
 		}

@@ -18,6 +18,7 @@ static class Play
 	public static void Fresh(string culture = "en-US")
 	{
 		CultureInfo.CurrentCulture = new CultureInfo(culture);
+		UnityEngine.Random.seed = 7;
 		Scenes.Game.Register();
 	}
 
@@ -35,6 +36,12 @@ static class Play
 	public static void Click(string path)
 	{
 		Assert.True(Host.Click(GameObject.Find(path)), "cannot click " + path);
+	}
+
+	/// <summary>Clicks the first object of that name that is not hidden behind another.</summary>
+	public static bool ClickAny(string name)
+	{
+		return Object.FindSceneObjectsOfType(typeof(Transform)).Cast<Transform>().Any(t => t.name == name && Host.Click(t.gameObject));
 	}
 
 	public static string Text(string path) { return GameObject.Find(path).GetComponent<TextMesh>().text; }
@@ -69,4 +76,35 @@ static class Respite
 	}
 
 	public static Vector2 Uv(string path) { return GameObject.Find(path).GetComponent<MeshFilter>().mesh.uv[0]; }
+}
+
+static class Day
+{
+	/// <summary>From the respite, with spell 0 in slot 0, StartAdventure into the day's level.</summary>
+	public static Level Enter(int day, bool tips = false, params (string key, int value)[] prefs)
+	{
+		Main main = Respite.Arrive(tips, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(prefs, new[] { ("SpellInSlotNow0", 0), ("CurAdventureLevel", day) })));
+		if (tips)
+			main.CloseTips();
+		Respite.Open("StartAdventure");
+		Host.Run(0.8f);
+		return GameObject.Find("Monsters").GetComponent<Level>();
+	}
+
+	public static Enemy[] Spawned(Level level)
+	{
+		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(level.CurrentMonster, m => m.GetComponent<Enemy>()));
+	}
+
+	/// <summary>Kills each spawned monster once it is past x 38, where a death counts.</summary>
+	public static void KillAll(Level level)
+	{
+		while (System.Linq.Enumerable.Any(level.CurrentMonster, m => m != null && !m.GetComponent<Enemy>().IsDead))
+		{
+			foreach (Enemy e in Spawned(level))
+				if (e != null && e.transform.position.x > 38)
+					e.TakeDamage(100000);
+			Host.Step();
+		}
+	}
 }

@@ -5,8 +5,11 @@ using static Scenes.Build;
 
 namespace Scenes
 {
-	public static class Game
+	public static partial class Game
 	{
+		/// <summary>The day (scene 10 + 4) whose level is the bonus barrels.</summary>
+		public const int BarrelsDay = 14;
+
 		/// <summary>Resets the engine, registers the scenes and Resources, and loads scene 0.</summary>
 		public static void Boot()
 		{
@@ -21,6 +24,21 @@ namespace Scenes
 			Host.Scene(0, () => Common(main));
 			Host.Scene(1, () => MainMenu(main));
 			Host.Scene(2, () => Respite(main));
+			GameObject[] monsters = new GameObject[14];
+			for (int i = 0; i < monsters.Length; i++)
+				monsters[i] = Host.Asset(() => Prefabs.Monster(i));
+			GameObject border = Host.Asset(() => Obj("SelectMonsterBorder", null, 0, 0));
+			border.Add<MeshFilter>();
+			border.Add<SelectMonsterBorder>();
+			Host.Asset(() => { Prefabs.Resources(); return null; });
+			Host.Scene(4, () => Survival(main, monsters, border));
+			for (int day = 0; day <= 56; day++)
+			{
+				int d = day;
+				Host.Scene(10 + day, () => Day(main, monsters, border, d));
+			}
+			Host.Scene(BarrelsDay, () => Barrels(main, monsters, border));
+			Host.Scene(67, () => Completion(main));
 		}
 
 		/// <summary>Scene 1: the menu's buttons, the play buttons, the rewards window and a title.</summary>

@@ -106,6 +106,8 @@ namespace UnityEngine
 		{
 			Vector3 o = transform.InverseTransformPoint(ray.origin) - center;
 			Vector3 s = transform.lossyScale, d = Quaternion.Inverse(transform.rotation) * ray.direction;
+			if (s.x == 0 || s.y == 0 || s.z == 0)
+				return -1;
 			d = new Vector3(d.x / s.x, d.y / s.y, d.z / s.z);
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
 			float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, hs = { size.x / 2, size.y / 2, size.z / 2 };

@@ -134,10 +134,15 @@ namespace UnityEngine
 			return c;
 		}
 
+		/// <summary>As Unity's serializer does, a script's public arrays, lists and records start empty, not null.</summary>
 		internal void Attach(Component c)
 		{
 			c.Owner = this;
 			Components.Add(c);
+			if (c is MonoBehaviour)
+				foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+					if (f.GetValue(c) == null && !f.IsNotSerialized && f.FieldType != typeof(string) && !f.FieldType.IsSubclassOf(typeof(Object)))
+						f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
 		}
 
 		/// <summary>Finds an active object by name, or by a path such as "Root/Child/Leaf".</summary>
