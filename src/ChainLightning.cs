@@ -78,7 +78,7 @@ public class ChainLightning : MonoBehaviour
 			for (int i = 0; i < _monsters.GetComponent<Level>().CurrentMonster.Count; i++)
 			{
 				// Marks Target as hit so the chain will not jump back to it.
-				if (Target == _monsters.GetComponent<Level>().CurrentMonster[i])
+				if (Target.gameObject == _monsters.GetComponent<Level>().CurrentMonster[i])
 				{
 					_monstersHit[i] = true;
 				}

@@ -108,3 +108,49 @@ static class Day
 		}
 	}
 }
+
+static class Battle
+{
+	/// <summary>Day 3 with the given spells learned and slotted in order, and three monsters out.</summary>
+	public static Level Start(int[] spells, params (string key, int value)[] prefs)
+	{
+		var all = new System.Collections.Generic.List<(string, int)>(prefs);
+		for (int i = 0; i < spells.Length; i++)
+		{
+			all.Add(("SpellAvilable" + spells[i], 1));
+			all.Add(("SpellLearned" + spells[i], 1));
+			all.Add(("SpellInSlotNow" + spells[i], i));
+		}
+		if (System.Array.IndexOf(spells, 0) < 0)
+			all.Add(("SpellInSlotNow0", -1));
+		Main main = Respite.Arrive(false, all.ToArray());
+		main.StartButtonFunc("StartAdventure");
+		Host.Run(0.8f);
+		Level level = GameObject.Find("Monsters").GetComponent<Level>();
+		Host.Run(7.5f);
+		return level;
+	}
+
+	public static Player Player { get { return GameObject.Find("Player").GetComponent<Player>(); } }
+
+	public static void Select(int slot) { Play.Click("MagicSlots(Clone)/Slot" + slot); }
+
+	/// <summary>Taps a world point through GameCamera (the ground there, or what stands on it).</summary>
+	public static void TapWorld(Vector3 p)
+	{
+		Host.Tap(GameObject.Find("GameCamera").GetComponent<Camera>().WorldToScreenPoint(p));
+	}
+
+	/// <summary>Stops the monsters and puts them where a test wants them.</summary>
+	public static Enemy[] Place(Level level, params float[] xs)
+	{
+		Enemy[] e = Day.Spawned(level);
+		for (int i = 0; i < xs.Length; i++)
+		{
+			e[i].transform.position = new Vector3(xs[i], -5, Scenes.Prefabs.Lanes[i]);
+			e[i].Speed = 0;
+			e[i].MaxSpeed = 0;
+		}
+		return e;
+	}
+}
