@@ -19,6 +19,22 @@ public class SpellTests : GameTest
 	static Enemy[] OnGround(int spell, float x, float z, params float[] xs) { return Cast(spell, xs, (l, e) => Battle.TapWorld(new Vector3(x, -6, z))); }
 
 	[Fact]
+	public void WithItsTalentFireballSometimesHitsTwice()
+	{
+		Enemy[] e = Cast(0, new float[] { 45 }, (l, m) => { }, ("TalentLearned0", 1));
+		e[0].CurHp = 10000;
+		for (int i = 0; i < 20 && e[0].CurHp != 10000 - 80; i++)
+		{
+			e[0].CurHp = 10000;
+			GameObject.Find("MagicSlots(Clone)/Slot0").GetComponent<MagicSlot>().Cooldown = 0;
+			Assert.True(Host.Click(e[0].gameObject));
+			Host.Run(1.5f);
+		}
+		Assert.Equal(10000 - 80, e[0].CurHp);
+		Assert.Equal("Effect13", Play.Main.GetComponent<SoundBox>().SoundEffects.audio.OneShots[^1].name);
+	}
+
+	[Fact]
 	public void FrostBoltHurtsAndSlowsThenGivesTheSpeedBack()
 	{
 		Enemy[] e = OnTarget(4, 45);

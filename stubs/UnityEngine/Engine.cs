@@ -88,10 +88,10 @@ namespace UnityEngine
 	public static class Physics
 	{
 		/// <summary>Layer 2 (Ignore Raycast) is left out, as Unity's default mask does.</summary>
-		static IEnumerable<Collider> Colliders()
+		static IEnumerable<Collider> Colliders(bool raycast = true)
 		{
 			foreach (GameObject go in Host.Live())
-				if (go.active && go.layer != 2)
+				if (go.active && (go.layer != 2 || !raycast))
 					foreach (Collider c in go.Components.OfType<Collider>())
 						if (c.enabled)
 							yield return c;
@@ -121,17 +121,29 @@ namespace UnityEngine
 		/// <summary>Pairs that start or stop overlapping, one of them a trigger, are told so on both sides.</summary>
 		internal static void Triggers()
 		{
-			List<Collider> all = Colliders().ToList();
+			List<Collider> all = Colliders(false).ToList();
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
-					if ((all[i].isTrigger || all[j].isTrigger) && all[i].gameObject != all[j].gameObject && all[i].Overlaps(all[j]))
+					if ((all[i].isTrigger || all[j].isTrigger) && !Related(all[i].transform, all[j].transform) && all[i].Overlaps(all[j]))
 						now.Add(Tuple.Create(all[i], all[j]));
 			foreach (Tuple<Collider, Collider> p in now.Where(p => !_touching.Contains(p)).ToList())
 				Tell(p, "OnTriggerEnter");
 			foreach (Tuple<Collider, Collider> p in _touching.Where(p => !now.Contains(p) && p.Item1 && p.Item2).ToList())
 				Tell(p, "OnTriggerExit");
 			_touching = now;
+		}
+
+		/// <summary>Colliders of one object and its children are one body: they do not touch each other.</summary>
+		static bool Related(Transform a, Transform b)
+		{
+			for (Transform t = a; t != null; t = t.parent)
+				if (t == b)
+					return true;
+			for (Transform t = b; t != null; t = t.parent)
+				if (t == a)
+					return true;
+			return false;
 		}
 
 		static void Tell(Tuple<Collider, Collider> pair, string message)
