@@ -161,9 +161,11 @@ namespace UnityEngine
 
 		public bool Play(string animation)
 		{
+			bool again = Playing == animation && isPlaying;
 			if (!Start(animation))
 				return false;
-			Host.Say(gameObject.name + " plays " + animation);
+			if (!again)
+				Host.Say(gameObject.name + " plays " + animation);
 			return true;
 		}
 
