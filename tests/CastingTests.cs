@@ -29,10 +29,11 @@ public class CastingTests : GameTest
 	[Fact]
 	public void ManaRegeneratesToItsMaximumAndItsBarBlinksWhenLowAndSlotsTurnGray()
 	{
-		Level level = Battle.Start(new[] { 0, 7 });
+		Level level = Battle.Start(new[] { 0, 7 }, ("StaffBought1", 1), ("CurrentStaff", 1));
 		Player player = Battle.Player;
-		Assert.Equal(100, player.MaxMana);
-		Assert.Equal(5, player.ManaReg);
+		Assert.Equal(150, player.MaxMana);
+		Assert.Equal(9, player.ManaReg);
+		Assert.Equal(1.1f, player.DamageFactor, 3);
 		player.CurMana = 12;
 		Host.Run(0.5f);
 		MeshFilter bar = GameObject.Find("MpIndicator/Line").transform.GetChild(0).GetComponent<MeshFilter>();
@@ -43,7 +44,7 @@ public class CastingTests : GameTest
 		Assert.True(Host.Click(Day.Spawned(level)[0].gameObject));
 		Assert.Equal("GUISound1", Play.Main.GetComponent<SoundBox>().SoundGUI.audio.OneShots[^1].name);
 		Host.Run(20);
-		Assert.Equal(100, player.CurMana);
+		Assert.Equal(150, player.CurMana);
 		Assert.Equal(1f, GameObject.Find("MpIndicator/Line").transform.localScale.x, 2);
 		Assert.Equal(1f, bar.mesh.colors[0].a);
 	}

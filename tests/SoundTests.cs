@@ -18,6 +18,18 @@ public class SoundTests : GameTest
 	}
 
 	[Fact]
+	public void LeavingTheRespiteFadesItsMusicOut()
+	{
+		SoundBox sound = Respite.Arrive().GetComponent<SoundBox>();
+		Assert.True(sound.SoundMusic.audio.isPlaying);
+		Respite.Open("MainMenu");
+		Host.Run(0.1f);
+		Assert.True(sound.SoundMusic.audio.volume < 1);
+		Host.Run(0.2f);
+		Assert.False(sound.SoundMusic.audio.isPlaying);
+	}
+
+	[Fact]
 	public void ALevelPlaysItsMusicAndAmbientAndPauseMutesByPitch()
 	{
 		Level level = Day.Enter(3);
