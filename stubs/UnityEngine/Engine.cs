@@ -261,9 +261,7 @@ namespace UnityEngine
 				return;
 			try
 			{
-				object result = m.Invoke(target, args);
-				if (result is System.Collections.IEnumerator)
-					target.StartCoroutine((System.Collections.IEnumerator)result);
+				m.Invoke(target, args);
 			}
 			catch (Exception e)
 			{

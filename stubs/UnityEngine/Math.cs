@@ -21,7 +21,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -229,7 +228,7 @@ namespace UnityEngine
 	public enum KeyCode { None, Escape, Menu, R, S, W }
 	public enum Space { World, Self }
 	public enum QueueMode { CompleteOthers, PlayNow }
-	public enum SystemLanguage { English, Russian, Unknown }
+	public enum SystemLanguage { English, Russian }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute

@@ -218,16 +218,15 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		readonly MonoBehaviour _owner;
-		readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+		readonly IEnumerator _routine;
 		int _frame;
 		double _resumeAt;
-		Coroutine _waitFor;
 		internal bool Done;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			_owner = owner;
-			_stack.Push(routine);
+			_routine = routine;
 		}
 
 		/// <summary>Dead with its object, when that object is inactive, or when it has ended.</summary>
@@ -235,33 +234,18 @@ namespace UnityEngine
 
 		internal bool Ready
 		{
-			get { return Time.frameCount > _frame && Time.Now >= _resumeAt && (_waitFor == null || _waitFor.Done); }
+			get { return Time.frameCount > _frame && Time.Now >= _resumeAt; }
 		}
 
 		internal void Advance()
 		{
 			try
 			{
-				while (_stack.Count > 0)
+				if (_routine.MoveNext())
 				{
-					if (!_stack.Peek().MoveNext())
-					{
-						_stack.Pop();
-						continue;
-					}
-					object y = _stack.Peek().Current;
 					_frame = Time.frameCount;
-					_resumeAt = 0;
-					_waitFor = null;
-					if (y is WaitForSeconds)
-						_resumeAt = Time.Now + ((WaitForSeconds)y).Seconds;
-					else if (y is Coroutine)
-						_waitFor = (Coroutine)y;
-					else if (y is IEnumerator)
-					{
-						_stack.Push((IEnumerator)y);
-						continue;
-					}
+					WaitForSeconds wait = _routine.Current as WaitForSeconds;
+					_resumeAt = wait != null ? Time.Now + wait.Seconds : 0;
 					return;
 				}
 			}
