@@ -27,6 +27,7 @@ public class LevelTests : GameTest
 		Assert.InRange(first.transform.position.x, 30, 31);
 		Assert.Equal(5, first.transform.position.z);
 		Host.Run(6);
+		Assert.Equal(Play.Main.Monsters[1].Hp, Day.Spawned(level)[1].MaxHp);
 		Enemy grown = Day.Spawned(level)[2];
 		Assert.InRange(grown.transform.position.x, 40, 47);
 		Assert.True(grown.Roots);
@@ -131,9 +132,11 @@ public class LevelTests : GameTest
 		Level level = GameObject.Find("Monsters").GetComponent<Level>();
 		Assert.True(level.IsSurvival);
 		GameObject.Find("Gates").GetComponent<Gates>().Hp = 100000;
-		Host.Run(65);
-		Assert.True(level.CurrentMonster.Count > 3);
-		Assert.Equal("01", Play.Text("Timer/Min"));
+		Host.Run(185);
+		Assert.True(level.CurrentMonster.Count > 20);
+		Assert.DoesNotContain(level.CurrentMonster, m => m.name == "Monster11(Clone)");
+		Assert.Contains(level.CurrentMonster, m => m.GetComponent<Enemy>().HaveCrystals == 1);
+		Assert.Equal("03", Play.Text("Timer/Min"));
 		GameObject.Find("Gates").GetComponent<Gates>().Hp = 1;
 		level.CurrentTakenCrystals = 2;
 		Host.Run(40);
