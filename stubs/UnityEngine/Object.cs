@@ -272,6 +272,8 @@ namespace UnityEngine
 			get { return _parent; }
 			set
 			{
+				if (ReferenceEquals(value, _parent))
+					return;
 				Vector3 pos = position, scale = lossyScale;
 				Quaternion rot = rotation;
 				if (_parent != null)
