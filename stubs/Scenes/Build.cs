@@ -89,16 +89,9 @@ namespace Scenes
 			GameObject cam = Obj("Main Camera", null, 0, 0, -10);
 			cam.tag = "MainCamera";
 			cam.Add<Camera>();
-			Quad("Damping", cam, 0, 0, 1).renderer.material.color = new Color(0, 0, 0, 0);
+			Quad("Damping", cam, 0, 0).renderer.material.color = new Color(0, 0, 0, 0);
 			Obj("Backdrop", null, 0, 0, 20).Box(60, 30);
 			return cam;
-		}
-
-		static GameObject Quad(string name, GameObject parent, float x, float y, float z)
-		{
-			GameObject go = Quad(name, parent, x, y);
-			go.transform.localPosition = new Vector3(x, y, z);
-			return go;
 		}
 	}
 }

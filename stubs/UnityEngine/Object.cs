@@ -354,18 +354,14 @@ namespace UnityEngine
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 	}
 
-	/// <summary>Instantiate: copies a game object with its children and components.</summary>
+	/// <summary>Instantiate: copies a game object (the scripts clone no lone component) with its children and components.</summary>
 	static class Cloner
 	{
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
-			Component comp = original as Component;
-			GameObject source = comp != null ? comp.gameObject : (GameObject)original;
+			GameObject source = (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			bool building = Host.BuildingAssets;
-			Host.BuildingAssets = false;
 			GameObject copy = Copy(source, map);
-			Host.BuildingAssets = building;
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component)
 					CopyFields(pair.Key, pair.Value, map);
@@ -376,7 +372,7 @@ namespace UnityEngine
 				Host.Say("shows " + copy.name);
 			if (!Host.Building)
 				Host.ActivateNew(copy);
-			return comp != null ? map[comp] : copy;
+			return copy;
 		}
 
 		static GameObject Copy(GameObject source, Dictionary<Object, Object> map)
