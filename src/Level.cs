@@ -440,7 +440,10 @@ public class Level : MonoBehaviour {
 				if(_main.GetComponent<Main>().CurAdventureLevel < 57)
 					StartCoroutine(_main.GetComponent<Main>().SwitchToLevel((int)Main.Locations.Adventure, 0.3f, true));
 				else if(_main.GetComponent<Main>().CurAdventureLevel >= 57)
+				{
+					_main.GetComponent<Main>().NextLevelIsSurvival = true;
 					StartCoroutine(_main.GetComponent<Main>().SwitchToLevel((int)Main.Locations.Survival, 0.3f, true));
+				}
 
 				// This long wait keeps the loop from firing the completion block a second time
 				// before the scene switch.
@@ -478,9 +481,9 @@ public class Level : MonoBehaviour {
 
 	void OnLevelWasLoaded(int level)
 	{
-		// The failed flag is static and outlives the scene, so it is only cleared when a scene
-		// with index 10 or above loads.
-		if(level >= 10)
+		// The failed flag is static and outlives the scene, so it is cleared when a level loads:
+		// survival (4) or a scene with index 10 or above.
+		if(level >= 10 || level == 4)
 			LevelFailedNow = false;
 	}
 

@@ -606,11 +606,11 @@ public class Main : MonoBehaviour
 			{
 				StartButtonFunc("MainMenu");
 			}
-			else if(Application.loadedLevel >= 10)
+			else if(Application.loadedLevel >= 10 || Application.loadedLevel == 4)
 			{
 				if(_optionsWindow != null)
 				{
-					Destroy(_optionsWindow);
+					StartButtonFunc("CloseOptions");
 				}
 				else if(GameObject.Find("PauseWindow(Clone)"))
 				{
@@ -1235,7 +1235,7 @@ public class Main : MonoBehaviour
 				{
 					GameObject.Find("MainMenu").transform.Find("Buttons").gameObject.SetActiveRecursively(false);
 				}
-				if(Application.loadedLevel >= 10 && _pauseWindow != null)
+				if((Application.loadedLevel >= 10 || Application.loadedLevel == 4) && _pauseWindow != null)
 				{
 					_pauseWindow.SetActiveRecursively(false);
 				}
@@ -1273,7 +1273,7 @@ public class Main : MonoBehaviour
 				{
 					GameObject.Find("MainMenu").transform.Find("Buttons").gameObject.SetActiveRecursively(true);
 				}
-				if(Application.loadedLevel >= 10 && _pauseWindow != null)
+				if((Application.loadedLevel >= 10 || Application.loadedLevel == 4) && _pauseWindow != null)
 				{
 					_pauseWindow.SetActiveRecursively(true);
 				}

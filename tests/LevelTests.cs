@@ -114,6 +114,21 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void EscapeOnOptionsInALevelClosesThemAsTheirButtonDoes()
+	{
+		Day.Enter(3);
+		Host.Key(KeyCode.Escape);
+		Play.Click("PauseWindow(Clone)/Options");
+		Host.Key(KeyCode.Escape);
+		Assert.Null(GameObject.Find("OptionsWindow(Clone)"));
+		Assert.NotNull(GameObject.Find("PauseWindow(Clone)"));
+		Assert.True(PlayerPrefs.HasKey("MainVolume"));
+		Host.Key(KeyCode.Escape);
+		Assert.Equal(1, Time.timeScale);
+		Assert.Null(GameObject.Find("PauseWindow(Clone)"));
+	}
+
+	[Fact]
 	public void AfterCompletionLeavingALevelGoesToTheMenu()
 	{
 		Day.Enter(3, false, ("AdventureCompleted", 1));
@@ -122,14 +137,37 @@ public class LevelTests : GameTest
 		Assert.Equal(1, Application.loadedLevel);
 	}
 
-	[Fact]
-	public void SurvivalSpawnsUntilABreachBanksTheCrystals()
+	/// <summary>Behind the trial lock: survival set as the next level, started from the respite.</summary>
+	static Level EnterSurvival(params (string key, int value)[] prefs)
 	{
-		Respite.Arrive(false, ("SpellInSlotNow0", 0), ("CrystalsCount", 5));
+		Respite.Arrive(false, prefs.Append(("SpellInSlotNow0", 0)).ToArray());
 		Play.Main.NextLevelIsSurvival = true;
 		Respite.Open("StartAdventure");
 		Host.Run(0.8f);
-		Level level = GameObject.Find("Monsters").GetComponent<Level>();
+		return GameObject.Find("Monsters").GetComponent<Level>();
+	}
+
+	[Fact]
+	public void WinningTheLastDayLeadsIntoSurvival()
+	{
+		Level level = Day.Enter(56);
+		while (!level.LevelCompleted && Time.time < 90)
+		{
+			Day.KillAll(level);
+			Host.Step();
+		}
+		Host.Run(6);
+		Assert.Equal(4, Application.loadedLevel);
+		level = GameObject.Find("Monsters").GetComponent<Level>();
+		Assert.True(level.IsSurvival);
+		Host.Run(1);
+		Assert.NotEmpty(level.CurrentMonster);
+	}
+
+	[Fact]
+	public void SurvivalSpawnsUntilABreachBanksTheCrystalsEachRun()
+	{
+		Level level = EnterSurvival(("CrystalsCount", 5));
 		Assert.True(level.IsSurvival);
 		GameObject.Find("Gates").GetComponent<Gates>().Hp = 100000;
 		Host.Run(185);
@@ -143,6 +181,27 @@ public class LevelTests : GameTest
 		Assert.True(Level.LevelFailedNow);
 		Assert.Equal(7, PlayerPrefs.GetInt("CrystalsCount"));
 		Assert.Equal(2, Application.loadedLevel);
+		Respite.Open("StartAdventure");
+		Host.Run(0.8f);
+		Assert.Equal(4, Application.loadedLevel);
+		Assert.False(Level.LevelFailedNow);
+		GameObject.Find("Gates").GetComponent<Gates>().Hp = 1;
+		Host.Run(60);
+		Assert.Equal(2, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void EscapePausesSurvivalAndItsOptionsHideThePauseWindow()
+	{
+		EnterSurvival();
+		Host.Key(KeyCode.Escape);
+		Assert.True(Time.timeScale < 0.001f);
+		Play.Click("PauseWindow(Clone)/Options");
+		Assert.Null(GameObject.Find("PauseWindow(Clone)"));
+		Play.Click("OptionsWindow(Clone)/Close");
+		Assert.NotNull(GameObject.Find("PauseWindow(Clone)"));
+		Host.Key(KeyCode.Escape);
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
