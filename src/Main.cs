@@ -1608,6 +1608,7 @@ public class Main : MonoBehaviour
 		// must be within Tips.
 		if(!Tips[id].Shown && CanShowTips)
 		{
+			CloseTips();
 
 			_tipsWindowTemp = Instantiate(GUIElements[13]) as GameObject;
 			

@@ -26,7 +26,7 @@ public class Pyroball : MonoBehaviour {
 
 	void Start () {
 		// First zap happens one second after the cast begins. Later zaps follow every 1 s, or
-		// every 0.5 s with talent 3.
+		// every 0.5 s with talent 2.
 		_lifeTimeSec = (LifeTime - 1);
 	}
 	
@@ -67,7 +67,7 @@ public class Pyroball : MonoBehaviour {
 						}
 					}
 				}
-				if (Main.TalentLearned[3])
+				if (Main.TalentLearned[2])
 					_lifeTimeSec -= 0.5f;
 				else _lifeTimeSec -= 1;
 			}

@@ -124,6 +124,14 @@ public class SpellTests : GameTest
 	}
 
 	[Fact]
+	public void WithItsTalentPyroballZapsTwiceASecond()
+	{
+		Enemy[] e = Cast(2, new float[] { 45 }, (l, m) => Battle.TapWorld(new Vector3(45, -6, 6)), ("TalentLearned2", 1));
+		Host.Run(3.3f);
+		Assert.Equal(e[0].MaxHp - 4 * 20, e[0].CurHp);
+	}
+
+	[Fact]
 	public void WallOfFireHurtsWhoWalksInAndBurnsIt()
 	{
 		Enemy[] e = OnGround(3, 47, 8, 44);

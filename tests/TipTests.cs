@@ -46,6 +46,18 @@ public class TipTests : GameTest
 	}
 
 	[Fact]
+	public void ANewTipClosesTheOneStillOpen()
+	{
+		Main main = Respite.Arrive(true, ("CurAdventureLevel", 1));
+		Assert.Equal(1, Play.Count<TipsWindow>());
+		Assert.Equal(8, Open.CurTip);
+		Assert.True(main.Tips[0].Shown);
+		Play.Click(Next);
+		Host.Step();
+		Assert.Null(Open);
+	}
+
+	[Fact]
 	public void TipsOffShowNothingAndTheLanguageIsFollowed()
 	{
 		Main main = Respite.Arrive(false);
