@@ -14,9 +14,9 @@ public class Gates : MonoBehaviour {
 
 	public void GatesDamaged (float damage, float delay) {
 
-		// Damage at or above remaining HP destroys the gates. Under DoubleDefence damage is halved
-		// and no hit animation plays.
-		if(Hp > damage){
+		// Damage at or above remaining HP destroys the gates. Under DoubleDefence damage is halved,
+		// before that test too, and no hit animation plays.
+		if(Hp > (DoubleDefence ? Mathf.RoundToInt(damage / 2) : damage)){
 			if(DoubleDefence){
 				Hp -= Mathf.RoundToInt(damage / 2);
 			}else{

@@ -63,7 +63,7 @@ public class IceBlock : MonoBehaviour {
 			Duration -= Time.deltaTime;
 			// Duration counts down from the start of the cast, so the first tick comes about one
 			// second after it begins.
-			if (_lastDuration >= Duration && !_checkEnemyDeath)
+			if (_lastDuration >= Duration && _lastDuration >= 0 && !_checkEnemyDeath)
 			{
 				Target.GetComponent<Enemy>().TakeDamage(Damage);
 				_lastDuration -= 1;

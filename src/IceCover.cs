@@ -59,7 +59,7 @@ public class IceCover : MonoBehaviour {
 				_lastTime = Time.time;
 				_endCastingCond = true;
 			}
-			Cover.transform.localScale = Vector3.Lerp(new Vector3(6,6,6), new Vector3(0,0,0), (Time.time - _lastTime) * 4);
+			Cover.transform.localScale = Vector3.Lerp(new Vector3(Radius*2,Radius*2,Radius*2), new Vector3(0,0,0), (Time.time - _lastTime) * 4);
 			Effect.GetComponent<ParticleSystem>().enableEmission = false;
 			LifeTime -= Time.deltaTime;
 		}
@@ -69,7 +69,8 @@ public class IceCover : MonoBehaviour {
 			// Gives back the slow to everyone still inside, matching the amount taken off in
 			// OnTriggerEnter.
 			foreach (GameObject enemy in _enemiesInside)
-				enemy.GetComponent<Enemy>().Speed += (enemy.GetComponent<Enemy>().MaxSpeed * SpeedFactor);
+				if (enemy != null)
+					enemy.GetComponent<Enemy>().Speed += (enemy.GetComponent<Enemy>().MaxSpeed * SpeedFactor);
 			Destroy(gameObject);
 		}
 

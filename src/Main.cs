@@ -950,7 +950,7 @@ public class Main : MonoBehaviour
 		// The button fires only when the release lands on the same collider that was pressed, so
 		// dragging off the button cancels it. This relies on HitMenu still holding the press-frame
 		// hit.
-		if(Input.GetMouseButtonUp(0) && HitObj != null && HitObj == HitMenu.collider.gameObject)
+		if(Input.GetMouseButtonUp(0) && HitObj != null && HitMenu.collider != null && HitObj == HitMenu.collider.gameObject)
 		{
 			HitMenu.collider.transform.localScale = _lastButtonScale;
 			StartButtonFunc(HitObj.GetComponent<Button>().Method);

@@ -482,7 +482,7 @@ public class Player : MonoBehaviour {
 							{						
 							// A tap on the player that the menu ray also finds on a magic slot is
 							// treated as slot selection, not a self-cast.
-							if(_main.GetComponent<Main>().HitMenu.collider.tag!="MagicSlot")
+							if(_main.GetComponent<Main>().HitMenu.collider==null || _main.GetComponent<Main>().HitMenu.collider.tag!="MagicSlot")
 							{							
 							    StartCasting();
 								

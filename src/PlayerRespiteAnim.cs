@@ -13,9 +13,10 @@ public class PlayerRespiteAnim : MonoBehaviour {
 
 	void Update () {
 
-		// Queues a random reading animation each frame; CompleteOthers lets it start only after
-		// the current one ends.
-		animation.CrossFadeQueued(_anims[Random.Range(0, 2)], 0.1f, QueueMode.CompleteOthers);
+		// Queues a random reading animation once the current one has ended, so the queue holds
+		// at most one.
+		if(!animation.isPlaying)
+			animation.CrossFadeQueued(_anims[Random.Range(0, 2)], 0.1f, QueueMode.CompleteOthers);
 
 	}
 

@@ -78,8 +78,8 @@ public class Pyroball : MonoBehaviour {
 			Sphere.GetComponent<LineRenderer>().SetWidth(_lineWidth, _lineWidth);
 		}
 
-		// Once LifeTime runs out the orb plays its destroy animation and is removed one second
-		// later.
+		// Once LifeTime runs out the orb plays its destroy animation and is removed half a second
+		// later, as LifeTime then falls twice a frame.
 		if (LifeTime <= 0)
 		{
 			LifeTime -= Time.deltaTime;

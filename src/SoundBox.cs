@@ -124,11 +124,12 @@ public class SoundBox : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Adds a new AudioSource on every call, so repeated calls on one object stack several sources.
+	/// Adds an AudioSource only to an object that has none, and plays the clip through it.
 	/// </summary>
 	public static void PlaySoundEffectStatObj (int id, GameObject source, bool loop) {
 
-		source.AddComponent<AudioSource>();
+		if (!source.audio)
+			source.AddComponent<AudioSource>();
 
 		if (loop) {
 			source.audio.loop = true;

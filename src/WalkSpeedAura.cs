@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class WalkSpeedAura : MonoBehaviour {
 
@@ -7,6 +8,9 @@ public class WalkSpeedAura : MonoBehaviour {
 	public bool DefenceAura;
 
 	public GameObject Particles;
+
+	// Enemies whose defence this aura raised; only they lose it on leaving.
+	private List<Collider> _defenceRaised = new List<Collider>();
 
 	/// <summary>
 	/// Buffs add half of the base value on entry and OnTriggerExit removes the same amount, so both
@@ -28,6 +32,7 @@ public class WalkSpeedAura : MonoBehaviour {
 				// 0.5.
 				if(other.GetComponent<Enemy>().Defence == 0){
 					other.GetComponent<Enemy>().Defence += 0.5f;
+					_defenceRaised.Add(other);
 				}
 			}
 
@@ -61,7 +66,7 @@ public class WalkSpeedAura : MonoBehaviour {
 			}
 
 			if(DefenceAura){
-				if(other.GetComponent<Enemy>().Defence >= 0.5f){
+				if(_defenceRaised.Remove(other)){
 					other.GetComponent<Enemy>().Defence -= 0.5f;
 				}
 			}

@@ -33,7 +33,7 @@ public class WallOfFireTimed : MonoBehaviour {
 					Destroy(gameObject);
 			}
 			// A dead target skips the remaining ticks by jumping straight into the fade-out.
-			if (TargetEnemy.GetComponent<Enemy>().IsDead)
+			if (TargetEnemy.GetComponent<Enemy>().IsDead && TimeEffect > -1)
 				TimeEffect = -1;
 		}
 	}

@@ -79,7 +79,8 @@ public class EnemyTests : GameTest
 	[Fact]
 	public void SixtySecondsInRootsGrantAReward()
 	{
-		Enemy[] e = Out(45);
+		// All three stand still, so the gates hold and time runs at full speed.
+		Enemy[] e = Out(45, 40, 35);
 		e[0].Roots = true;
 		Host.Run(59);
 		Assert.False(PlayerPrefs.HasKey("RewardGranted2"));
@@ -90,20 +91,23 @@ public class EnemyTests : GameTest
 	[Fact]
 	public void AnAuraRaisesWhoEntersAndTakesItBackOnLeaving()
 	{
-		Enemy[] e = Out(40);
+		Enemy[] e = Out(40, 30);
 		Spawn(5, 45, 5).Speed = 0;
 		float speed = e[0].MaxSpeed = e[0].Speed = 1;
+		e[1].Defence = 0.5f;
 		Host.Step();
 		Assert.Equal(speed, e[0].Speed);
-		e[0].transform.position = new Vector3(44, -5, 5);
+		e[0].transform.position = e[1].transform.position = new Vector3(44, -5, 5);
 		Host.Step();
 		Assert.Equal(1.5f, e[0].Speed, 3);
 		Assert.Equal(e[0].MaxDamage * 1.5f, e[0].Damage, 3);
 		Assert.Equal(0.5f, e[0].Defence);
-		e[0].transform.position = new Vector3(30, -5, 5);
+		e[0].transform.position = e[1].transform.position = new Vector3(30, -5, 5);
 		Host.Step();
 		Assert.Equal(1f, e[0].Speed, 3);
 		Assert.Equal(0f, e[0].Defence);
+		// Its own defence is not the aura's to take.
+		Assert.Equal(0.5f, e[1].Defence);
 	}
 
 	[Fact]

@@ -17,6 +17,10 @@ public class MenuTests : GameTest
 		Assert.Null(GameObject.Find("MainMenu/Buttons"));
 		Play.Click("MainMenu/ButtonsPlay/PlayBack");
 		Assert.NotNull(GameObject.Find("MainMenu/Buttons"));
+		// A later tap on empty space, where the menu camera finds no collider, does nothing.
+		GameObject.Find("Backdrop").active = false;
+		Host.Tap(Vector3.zero);
+		Play.NoErrors();
 		Play.Click("MainMenu/Buttons/Play");
 		Host.Key(KeyCode.Escape);
 		Assert.NotNull(GameObject.Find("MainMenu/Buttons"));

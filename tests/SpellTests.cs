@@ -54,6 +54,8 @@ public class SpellTests : GameTest
 		Assert.False(e[0].CanMove);
 		Host.Run(6.5f);
 		Assert.True(e[0].CanMove);
+		Host.Run(1);
+		Assert.Equal(0, Play.Count<IceBlock>());
 		Assert.Equal(e[0].MaxHp - 6 * 10, e[0].CurHp);
 	}
 
@@ -68,6 +70,8 @@ public class SpellTests : GameTest
 		int hp = gates.Hp;
 		gates.GatesDamaged(10, 0);
 		Assert.Equal(hp - 5, gates.Hp);
+		gates.GatesDamaged(gates.Hp + 2, 0);
+		Assert.False(gates.IsDead);
 		Host.Run(15.1f);
 		Assert.False(gates.DoubleDefence);
 		Assert.Null(GameObject.Find("Gates/FrozenGates(Clone)"));
@@ -134,23 +138,28 @@ public class SpellTests : GameTest
 	[Fact]
 	public void WallOfFireHurtsWhoWalksInAndBurnsIt()
 	{
-		Enemy[] e = OnGround(3, 47, 8, 44);
-		e[0].Speed = 2;
+		Enemy[] e = OnGround(3, 47, 8, 44, 44);
+		e[0].Speed = e[1].Speed = 2;
 		Host.Run(1.5f);
 		Assert.Equal(e[0].MaxHp - 15, e[0].CurHp);
+		e[1].TakeDamage(100000);
 		Host.Run(5.5f);
 		Assert.Equal(e[0].MaxHp - 5 * 15, e[0].CurHp);
+		Assert.Null(e[1].transform.Find("Casting(Clone)"));
 	}
 
 	[Fact]
 	public void IceCoverSlowsWhoIsInsideAndGivesItBack()
 	{
-		Enemy[] e = OnGround(6, 45, 5, 45);
+		Enemy[] e = OnGround(6, 45, 5, 45, 45);
 		e[0].MaxSpeed = e[0].Speed = 2;
+		e[1].transform.position = e[0].transform.position;
 		Host.Run(1);
 		Assert.Equal(1.5f, e[0].Speed, 3);
+		e[1].TakeDamage(100000);
 		Host.Run(10);
 		Assert.Equal(2f, e[0].Speed, 3);
+		Assert.Equal(0, Play.Count<IceCover>());
 	}
 
 	[Fact]
@@ -203,7 +212,8 @@ public class SpellTests : GameTest
 	public void MagicBoostRaisesTheDamageForFifteenSeconds()
 	{
 		Player player = null;
-		Cast(12, new float[0], (l, e) => { player = Battle.Player; Assert.True(Host.Click(player.gameObject)); });
+		// The menu camera finds nothing behind the player: the self-cast still happens.
+		Cast(12, new float[0], (l, e) => { player = Battle.Player; GameObject.Find("Backdrop").active = false; Assert.True(Host.Click(player.gameObject)); });
 		Host.Run(1);
 		Assert.Equal(1.25f, player.DamageFactor, 3);
 		Host.Run(15);
