@@ -26,9 +26,9 @@ public class ChainLightning : MonoBehaviour
 	{
 		_monsters = GameObject.Find("Monsters");
 
-		// Hit flags are indexed by position in CurrentMonster, so they only cover the first 300
-		// entries.
-		_monstersHit = new bool[300];
+		// Hit flags are indexed by position in CurrentMonster; 300 spare entries cover the monsters
+		// that spawn while the bolt is out.
+		_monstersHit = new bool[_monsters.GetComponent<Level>().CurrentMonster.Count + 300];
 
 		StartCoroutine(Yield());
 		StartCoroutine(Noise());

@@ -90,7 +90,8 @@ public class SpellTests : GameTest
 	[Fact]
 	public void ChainLightningStrikesItsTargetOnceAndJumpsToTheOthersNearby()
 	{
-		Enemy[] e = OnTarget(10, 45, 46, 52);
+		// As deep into survival: 300 monsters came and went before these.
+		Enemy[] e = Cast(10, new float[] { 45, 46, 52 }, (l, m) => { l.CurrentMonster.InsertRange(0, new GameObject[300]); Assert.True(Host.Click(m[0].gameObject)); });
 		Host.Run(3);
 		Assert.Equal(e[0].MaxHp - 40, e[0].CurHp);
 		Assert.Equal(e[1].MaxHp - 40, e[1].CurHp);
