@@ -270,11 +270,11 @@ public class Enemy : MonoBehaviour {
 			// One kill in five sends mana bubbles toward the point (48, 1, 1) and restores 10% of
 			// max mana. Particle lifetime and speed scale with distance so bubbles arrive there.
 			if(UnityEngine.Random.Range(0, 5) == 0){
-				GameObject mane = (GameObject)Instantiate(Main.ManaBubbles, TargetPivot.transform.position, Quaternion.identity);
-				mane.transform.parent = gameObject.transform;
-				mane.transform.LookAt(new Vector3(48, 1, 1));
-				mane.GetComponent<ParticleSystem>().startLifetime = Vector3.Distance(gameObject.transform.position, new Vector3(48, 1, 1)) * 0.08f;
-				mane.GetComponent<ParticleSystem>().startSpeed = Vector3.Distance(gameObject.transform.position, new Vector3(48, 1, 1)) * 0.7f;
+				GameObject manaBubbles = (GameObject)Instantiate(Main.ManaBubbles, TargetPivot.transform.position, Quaternion.identity);
+				manaBubbles.transform.parent = gameObject.transform;
+				manaBubbles.transform.LookAt(new Vector3(48, 1, 1));
+				manaBubbles.GetComponent<ParticleSystem>().startLifetime = Vector3.Distance(gameObject.transform.position, new Vector3(48, 1, 1)) * 0.08f;
+				manaBubbles.GetComponent<ParticleSystem>().startSpeed = Vector3.Distance(gameObject.transform.position, new Vector3(48, 1, 1)) * 0.7f;
 				Player.PlayerObj.GetComponent<Player>().AddCurMana(Mathf.RoundToInt(Player.PlayerObj.GetComponent<Player>().MaxMana * 0.1f));
 				SoundBox.PlaySoundEffectStat(3);
 			}

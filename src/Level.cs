@@ -277,7 +277,7 @@ public class Level : MonoBehaviour {
 		// An instant spawn appears at a random x from 40 to 47 (the int Range excludes 48), ahead
 		// of the normal x = 30 entry.
 		monster.transform.position = new Vector3(UnityEngine.Random.Range(40, 48), monster.GetComponent<Enemy>().InstantiateByY, LinesPosZ[line]);
-		Vector3 mosterScale = monster.transform.localScale;
+		Vector3 monsterScale = monster.transform.localScale;
 		monster.transform.localScale = Vector3.zero;
 		GameObject instEff = (GameObject)Instantiate(Resources.Load("InstEffect"), new Vector3(monster.transform.position.x, -6.1f, monster.transform.position.z), Quaternion.Euler(-90, 0, 0));
 		// Roots stays set while the monster grows from zero to full scale in 100 steps of at least
@@ -285,7 +285,7 @@ public class Level : MonoBehaviour {
 		monster.GetComponent<Enemy>().Roots = true;
 		for(int i=0;i<100;i++)
 		{
-			monster.transform.localScale+= new Vector3(mosterScale.x*0.01f, mosterScale.y*0.01f, mosterScale.z*0.01f);
+			monster.transform.localScale+= new Vector3(monsterScale.x*0.01f, monsterScale.y*0.01f, monsterScale.z*0.01f);
 			yield return new WaitForSeconds(0.01f);
 		}
 		monster.GetComponent<Enemy>().Roots = false;

@@ -879,9 +879,9 @@ public class Main : MonoBehaviour
 					{
 						// The slot index comes from the last character of the object's name, so
 						// rune slot names must end in a single digit.
-						int rune = int.Parse(HitMenu.collider.gameObject.name.Substring(HitMenu.collider.gameObject.name.Length - 1));
+						int runeSlot = int.Parse(HitMenu.collider.gameObject.name.Substring(HitMenu.collider.gameObject.name.Length - 1));
 
-						if(Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].InSlotNow == rune)
+						if(Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].InSlotNow == runeSlot)
 						{
 							PlayerPrefs.SetInt("RuneInSlotNow" + _runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id, -1);
 							Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].Selected = false;
@@ -908,7 +908,7 @@ public class Main : MonoBehaviour
 								}
 								Destroy(GO);
 
-								Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].InSlotNow = rune;
+								Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].InSlotNow = runeSlot;
 								PlayerPrefs.SetInt("RuneInSlotNow" + _runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id, Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].InSlotNow); 
 								Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].Selected = true;
 								_runesWindow.GetComponent<RunesWindow>().RuneSlots[Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].InSlotNow].GetComponent<MagicButton>().Id = _runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id;
@@ -923,21 +923,21 @@ public class Main : MonoBehaviour
 									Destroy(HitMenu.collider.gameObject.transform.GetChild(0).gameObject);
 								}
 							}
-							PlayerPrefs.SetInt("RuneInSlotNow" + _runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id, rune);
+							PlayerPrefs.SetInt("RuneInSlotNow" + _runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id, runeSlot);
 							Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].Selected = true;
 
 							HitMenu.collider.gameObject.GetComponent<MagicButton>().Id = _runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id;
 							// A collider-less copy of the rune button is parented to the slot as
 							// its icon. Later clears and moves destroy it through GetChild(0).
-							GameObject RuneIDGO = Instantiate(_runesWindow.GetComponent<RunesWindow>().SelectedRune, 
+							GameObject runeIcon = Instantiate(_runesWindow.GetComponent<RunesWindow>().SelectedRune, 
 							new Vector3(HitMenu.collider.gameObject.transform.position.x, HitMenu.collider.gameObject.transform.position.y,
 							_runesWindow.GetComponent<RunesWindow>().Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].transform.position.z),
 							Quaternion.Euler(0, 180, 0)) as GameObject;
 							gameObject.GetComponent<SoundBox>().PlayGUISound(2);
-							Destroy(RuneIDGO.collider);
-							RuneIDGO.transform.parent = HitMenu.collider.gameObject.transform;
+							Destroy(runeIcon.collider);
+							runeIcon.transform.parent = HitMenu.collider.gameObject.transform;
 
-							Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].InSlotNow = rune;
+							Runes[_runesWindow.GetComponent<RunesWindow>().SelectedRune.GetComponent<MagicButton>().Id].InSlotNow = runeSlot;
 						}
 					}
 					else
@@ -1038,14 +1038,14 @@ public class Main : MonoBehaviour
 		// outside its CanPressButton gate.
 		CanPressButton = false;
 	}
-	public void ShowMessageConfirm(string text, string confirmMehtod, bool freezeTime)
+	public void ShowMessageConfirm(string text, string confirmMethod, bool freezeTime)
 	{
 		if(freezeTime)
 			Time.timeScale = 0.0001f;
 		_messageWindowConfirm = Instantiate(GUIElements[9]) as GameObject;
 		_messageWindowConfirm.transform.Find("Text").GetComponent<TextMesh>().text = text;
 		// The Ok button is rebound to run the given method name through StartButtonFunc.
-		_messageWindowConfirm.transform.Find("Ok").GetComponent<Button>().Method = confirmMehtod;
+		_messageWindowConfirm.transform.Find("Ok").GetComponent<Button>().Method = confirmMethod;
 		CanPressButton = false;
 	}
 	/// <summary>
@@ -1536,12 +1536,12 @@ public class Main : MonoBehaviour
 					// The next id is read before Destroy, which only takes effect at the end of
 					// the frame. The later reads of _tipsWindowTemp rely on that delay. A NextTip
 					// of 0 ends the chain.
-					int windwowID = _tipsWindowTemp.GetComponent<TipsWindow>().NextTip;
+					int nextTipId = _tipsWindowTemp.GetComponent<TipsWindow>().NextTip;
 					Tips[_tipsWindowTemp.GetComponent<TipsWindow>().CurTip].Shown = true;
 					PlayerPrefs.SetInt("TipShown" + _tipsWindowTemp.GetComponent<TipsWindow>().CurTip, 1);
 					Destroy(_tipsWindowTemp);
 					if(_tipsWindowTemp.GetComponent<TipsWindow>().NextTip != 0)
-						ShowTips(windwowID);
+						ShowTips(nextTipId);
 					
 					if(_tipsWindowTemp.GetComponent<TipsWindow>().CurTip == 5)
 						_gameCamera.animation.Play("FirstLevel2");
@@ -1717,11 +1717,11 @@ public class Main : MonoBehaviour
 
 		// Each SetTextLanguage in the open scene refreshes itself. The new language is not written
 		// to PlayerPrefs here.
-		SetTextLanguage[] GOs = (SetTextLanguage[])FindSceneObjectsOfType(typeof(SetTextLanguage));
+		SetTextLanguage[] texts = (SetTextLanguage[])FindSceneObjectsOfType(typeof(SetTextLanguage));
 		
-		foreach(SetTextLanguage GO in GOs)
+		foreach(SetTextLanguage text in texts)
 		{
-			GO.ChangeLanguage();
+			text.ChangeLanguage();
 		}
 	}
 
@@ -1767,7 +1767,7 @@ public class Main : MonoBehaviour
 		if(level == "Adventure")
 		{
 			MagicSlots.animation.Play("SlotsInstantiatedInAdventure");
-			bool []seted = new bool[]{false, false, false, false, false};
+			bool []positionTaken = new bool[]{false, false, false, false, false};
 			for(int x = 4;x >= 0;x --)
 			{
 				GameObject slotGO = MagicSlots.GetComponent<SlotsWindow>().Slots[x].gameObject;
@@ -1776,10 +1776,10 @@ public class Main : MonoBehaviour
 				{
 					for(int q = 4;q >= 0;q--)
 					{
-						if(!seted[q])
+						if(!positionTaken[q])
 						{
 							slotGO.transform.localPosition = new Vector3(q * 0.3f, slotGO.transform.localPosition.y, slotGO.transform.localPosition.z);
-							seted[q] = true;
+							positionTaken[q] = true;
 							break;
 						}
 					}

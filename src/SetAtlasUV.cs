@@ -13,9 +13,9 @@ public class SetAtlasUV : MonoBehaviour {
 
 	}
 
-	public void SetTextureFromAtlas (Vector2[] coors) {
+	public void SetTextureFromAtlas (Vector2[] coords) {
 
-		gameObject.GetComponent<MeshFilter>().mesh.uv = coors;
+		gameObject.GetComponent<MeshFilter>().mesh.uv = coords;
 
 	}
 }
