@@ -15,7 +15,7 @@ public class ChainLightning : MonoBehaviour
 	private bool[] _monstersHit;
 	private float _lastTime;
 	private bool _startCasting;
-	private bool _cond;
+	private bool _movedToTarget;
 
 	private GameObject _monsters;
 
@@ -52,14 +52,14 @@ public class ChainLightning : MonoBehaviour
 			gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.Lerp(new Vector3(45, 8, 5), transform.position, (Time.time - _lastTime) * 6));
 		}
 
-		if (_startCasting && !_cond)
+		if (_startCasting && !_movedToTarget)
 		{
 			// _lastPos keeps the pre-jump position so the first strike is drawn from there to
 			// Target.
 			_lastPos = transform.position;
 
 			transform.position = Target.transform.position;
-			_cond = true;
+			_movedToTarget = true;
 		}
 	}
 

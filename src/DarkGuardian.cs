@@ -22,7 +22,7 @@ public class DarkGuardian : MonoBehaviour
 
 	private GameObject _targetMonster;
 
-	private GameObject effect2;
+	private GameObject _guardianEffect;
 
 	void Awake()
 	{
@@ -52,9 +52,9 @@ public class DarkGuardian : MonoBehaviour
 
 			Model.animation.Play("DevilInstantiate");
 
-			effect2 = (GameObject)Instantiate (Effect, gameObject.transform.position, Quaternion.Euler (90, 0, 0));
+			_guardianEffect = (GameObject)Instantiate (Effect, gameObject.transform.position, Quaternion.Euler (90, 0, 0));
 
-			effect2.transform.parent = gameObject.transform;
+			_guardianEffect.transform.parent = gameObject.transform;
 
 			_startCasting = true;
 
@@ -75,7 +75,7 @@ public class DarkGuardian : MonoBehaviour
 
 				Effect.GetComponent<ParticleSystem>().enableEmission = false;
 
-				effect2.GetComponent<ParticleSystem>().enableEmission = false;
+				_guardianEffect.GetComponent<ParticleSystem>().enableEmission = false;
 
 				if (_targetMonster == null)
 				{

@@ -26,7 +26,7 @@ public class FrostBolt : MonoBehaviour {
 	bool
 		_lastTimeCond;
 	float
-		_enemySpeedDefault;
+		_speedTakenOff;
 	
 	void Awake() { _lastTime = Time.time; }
 	
@@ -78,7 +78,7 @@ public class FrostBolt : MonoBehaviour {
 					Target.parent.GetComponent<Enemy>().TakeDamage(Damage);
 					// Stores the exact amount taken off so the same amount can be added back
 					// later. With Speed 10 and SpeedFactor 0.3 it takes off 3.
-					_enemySpeedDefault = (Target.parent.GetComponent<Enemy>().Speed * SpeedFactor);
+					_speedTakenOff = (Target.parent.GetComponent<Enemy>().Speed * SpeedFactor);
 					Target.parent.GetComponent<Enemy>().Speed -= (Target.parent.GetComponent<Enemy>().Speed * SpeedFactor);
 				}
 				gameObject.GetComponent<ParticleSystem>().Emit(1);
@@ -88,7 +88,7 @@ public class FrostBolt : MonoBehaviour {
 					TimedEffect.GetComponent<ParticleSystem>().enableEmission = false;
 				if (Time.time - _lastTime > Duration)
 				{
-					Target.parent.GetComponent<Enemy>().Speed += _enemySpeedDefault;
+					Target.parent.GetComponent<Enemy>().Speed += _speedTakenOff;
 					Destroy(gameObject);
 				}
 			}

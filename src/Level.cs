@@ -28,7 +28,7 @@ public class Level : MonoBehaviour {
 	public float[] LinesPosZ = new float[4];
 
 	[NonSerialized]
-	public bool CanBrakeBarrel;
+	public bool CanBreakBarrel;
 	public int[] BarrelBonus = new int[4*4];
 
 	private GameObject _curInstMonster;
@@ -103,7 +103,7 @@ public class Level : MonoBehaviour {
 			// In the bonus round _lastTime is reused as a countdown. Once barrels can no longer be
 			// broken, they wait 0.8 s before they fly off.
 			_lastTime = 0.8f;
-			CanBrakeBarrel = true;
+			CanBreakBarrel = true;
 
 			// Each of the 16 barrels gets 0 or 1. On the last pass, four random slots are
 			// overwritten with 2. The slots can repeat, so from 1 to 4 barrels end up as 2.
@@ -244,7 +244,7 @@ public class Level : MonoBehaviour {
 
 		if(BonusBottlesLevel)
 		{
-			if(!CanBrakeBarrel)
+			if(!CanBreakBarrel)
 			{
 				_lastTime -= Time.deltaTime;
 				if(_lastTime <= 0)
@@ -456,7 +456,7 @@ public class Level : MonoBehaviour {
 	public IEnumerator EndBonusBottlesLevel()
 	{
 		StartCoroutine(ShowTakenCrystals());
-		CanBrakeBarrel = false;
+		CanBreakBarrel = false;
 
 		GameObject.Find("LevelMenu/Buttons/LevelMenu").SetActiveRecursively(false);
 		GameObject.Find("GameCamera").animation.Play("CameraShakeLevelBonusBottlesLevel");

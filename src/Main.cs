@@ -1546,7 +1546,7 @@ public class Main : MonoBehaviour
 					if(_tipsWindowTemp.GetComponent<TipsWindow>().CurTip == 5)
 						_gameCamera.animation.Play("FirstLevel2");
 					if(_tipsWindowTemp.GetComponent<TipsWindow>().CurTip == 15)
-						GameObject.Find("Monsters").GetComponent<Level>().CanBrakeBarrel = true;
+						GameObject.Find("Monsters").GetComponent<Level>().CanBreakBarrel = true;
 				}
 			}
 		}

@@ -211,7 +211,7 @@ public class Player : MonoBehaviour {
 			// take barrel bonus
 			else if(HitLevel.collider.tag=="Barrel")
 			{
-				if(_monsters.GetComponent<Level>().CanBrakeBarrel)
+				if(_monsters.GetComponent<Level>().CanBreakBarrel)
 				{
 				Instantiate(Resources.Load("BarrelBreaked"),HitLevel.collider.gameObject.transform.position,Quaternion.Euler(0,Random.Range(0,360),0));
 				// Destroy takes effect at the end of the frame, so the barrel's position and

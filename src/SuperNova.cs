@@ -13,7 +13,7 @@ public class SuperNova : MonoBehaviour {
 		Casting;
 	public int Damage;
 	float _lastTime;
-	bool _startCasting, _cond;
+	bool _startCasting, _blastDone;
 	GameObject _monsters;
 
 	// Use this for initialization
@@ -41,7 +41,7 @@ public class SuperNova : MonoBehaviour {
 		{
 			if (Time.time - _lastTime >= 3.8f)
 			{
-				if (!_cond)
+				if (!_blastDone)
 				{
 					GameObject.Find("GameCamera").animation.CrossFade("CameraShakeLevelOnce");
 					Flash.GetComponent<ParticleSystem>().Play();
@@ -60,7 +60,7 @@ public class SuperNova : MonoBehaviour {
 								_monsters.GetComponent<Level>().CurrentMonster[i].GetComponent<Enemy>().TakeDamage(Damage);
 						}
 					}
-					_cond = true;
+					_blastDone = true;
 				}
 			}
 			else GetComponent<LensFlare>().brightness = Mathf.PingPong(Time.time - _lastTime, 2);

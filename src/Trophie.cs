@@ -20,7 +20,7 @@ public class Trophie : MonoBehaviour {
 
 	public bool IsInLevel;
 
-	private Vector3 _baseScale;
+	private Vector3 _scaleStep;
 
 	public void PlayAnim () {
 		
@@ -57,7 +57,7 @@ public class Trophie : MonoBehaviour {
 
 		// One tenth of the scale is removed per step, so ten steps bring it to zero in about 0.15
 		// seconds.
-		_baseScale = new Vector3(gameObject.transform.localScale.x * 0.1f, gameObject.transform.localScale.y * 0.1f, gameObject.transform.localScale.z * 0.1f);
+		_scaleStep = new Vector3(gameObject.transform.localScale.x * 0.1f, gameObject.transform.localScale.y * 0.1f, gameObject.transform.localScale.z * 0.1f);
 
 		GameObject eff = (GameObject)Instantiate(Resources.Load("TrophieTaken"), transform.position, Quaternion.identity);
 
@@ -65,7 +65,7 @@ public class Trophie : MonoBehaviour {
 
 		for(int i = 0; i < 10; i++){
 			yield return new WaitForSeconds(0.015f);
-			gameObject.transform.localScale -= _baseScale;
+			gameObject.transform.localScale -= _scaleStep;
 		}
 
 		gameObject.transform.localScale = Vector3.zero;

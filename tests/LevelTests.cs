@@ -209,7 +209,7 @@ public class LevelTests : GameTest
 	{
 		Level level = Day.Enter(Scenes.Game.BarrelsDay - 10, false, ("CrystalsCount", 3));
 		Host.Step();
-		Assert.True(level.CanBrakeBarrel);
+		Assert.True(level.CanBreakBarrel);
 		Assert.InRange(level.BarrelBonus.Count(b => b == 2), 1, 4);
 		Assert.All(level.BarrelBonus, b => Assert.InRange(b, 0, 2));
 		int crystal = System.Array.IndexOf(level.BarrelBonus, 1), end = System.Array.IndexOf(level.BarrelBonus, 2);
@@ -221,7 +221,7 @@ public class LevelTests : GameTest
 		}
 		Assert.True(Host.Click(GameObject.Find("Monsters/Barrels/Barrel" + end)));
 		Host.Run(2);
-		Assert.False(level.CanBrakeBarrel);
+		Assert.False(level.CanBreakBarrel);
 		Transform barrel = level.transform.GetChild(0).GetChild(0);
 		Assert.True(barrel.position.y > -5);
 		Host.Run(4.5f);

@@ -105,8 +105,8 @@ public class TipTests : GameTest
 		Level level = Day.Enter(Scenes.Game.BarrelsDay - 10, true, ("TipShown0", 1));
 		Host.Step();
 		Assert.Equal(15, Open.CurTip);
-		level.CanBrakeBarrel = false;
+		level.CanBreakBarrel = false;
 		Play.Click(Next);
-		Assert.True(level.CanBrakeBarrel);
+		Assert.True(level.CanBreakBarrel);
 	}
 }
