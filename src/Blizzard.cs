@@ -54,7 +54,7 @@ public class Blizzard : MonoBehaviour
 
 			_startCasting = true;
 
-			StartCoroutine(Yield());
+			StartCoroutine(HitMonsters());
 		}
 
 		if (_startCasting)
@@ -81,7 +81,7 @@ public class Blizzard : MonoBehaviour
 		}
 	}
 
-	IEnumerator Yield()
+	IEnumerator HitMonsters()
 	{
 		for (int i = 0; i < _monsters.GetComponent<Level>().CurrentMonster.Count; i++)
 		{

@@ -30,7 +30,7 @@ public class ChainLightning : MonoBehaviour
 		// that spawn while the bolt is out.
 		_monstersHit = new bool[_monsters.GetComponent<Level>().CurrentMonster.Count + 300];
 
-		StartCoroutine(Yield());
+		StartCoroutine(Strike());
 		StartCoroutine(Noise());
 
 		_lastTime = Time.time;
@@ -63,7 +63,7 @@ public class ChainLightning : MonoBehaviour
 		}
 	}
 
-	IEnumerator Yield()
+	IEnumerator Strike()
 	{
 		while(true)
 		{

@@ -24,7 +24,7 @@ public class DarkVortex : MonoBehaviour
 
 		_monsters = GameObject.Find("Monsters");
 
-		StartCoroutine(Yield());
+		StartCoroutine(DamageAround());
 	}
 
 	void Update()
@@ -75,7 +75,7 @@ public class DarkVortex : MonoBehaviour
 		}
 	}
 
-	IEnumerator Yield()
+	IEnumerator DamageAround()
 	{
 		yield return new WaitForSeconds(0.6f);
 

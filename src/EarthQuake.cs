@@ -31,7 +31,7 @@ public class EarthQuake : MonoBehaviour
 
 		_camera = GameObject.Find("GameCamera");
 
-		StartCoroutine(Yield());
+		StartCoroutine(Quake());
 	}
 
 	void Update()
@@ -63,7 +63,7 @@ public class EarthQuake : MonoBehaviour
 		}
 	}
 	
-	IEnumerator Yield()
+	IEnumerator Quake()
 	{
 		while (true)
 		{

@@ -22,12 +22,12 @@ public class LevelStorm : MonoBehaviour {
 		if(Time.time - _lastTime > _randomTime){
 			_lastTime = Time.time;
 			_randomTime = Random.Range(6, 14);
-			StartCoroutine("yield");
+			StartCoroutine("Lightning");
 		}
 
 	}
 
-	IEnumerator yield () {
+	IEnumerator Lightning () {
 
 		DirLight.animation.Play();
 		// Thunder follows the flash two seconds later on half of the strikes.

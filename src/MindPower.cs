@@ -23,7 +23,7 @@ public class MindPower : MonoBehaviour {
 		if (Time.time - _lastTime >= 0.6f &&!_startCasting)
 		{
 			gameObject.GetComponent<ParticleSystem>().Play();
-			StartCoroutine(Yield());
+			StartCoroutine(RestoreMana());
 			_startCasting = true;
 		}
 		else
@@ -34,7 +34,7 @@ public class MindPower : MonoBehaviour {
 		}
 	}
 	
-	IEnumerator Yield()
+	IEnumerator RestoreMana()
 	{
 		for (int i = 0; i < Duration; i++)
 		{

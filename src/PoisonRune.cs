@@ -15,7 +15,7 @@ public class PoisonRune : MonoBehaviour
 
 	void Start()
 	{
-		StartCoroutine(Yield());
+		StartCoroutine(Poison());
 
 		// Parenting to the enemy keeps the rune and its effects moving with it while the coroutine
 		// runs.
@@ -24,7 +24,7 @@ public class PoisonRune : MonoBehaviour
 		transform.position = EnemyObj.transform.position;
 	}
 
-	IEnumerator Yield()
+	IEnumerator Poison()
 	{
 		yield return new WaitForSeconds(0.6f);
 
