@@ -10,7 +10,7 @@ public class GameMaster : MonoBehaviour {
 	/// </summary>
 	void Awake () {
 		if(!GameObject.Find("Main")) {
-			var newMain = (UnityEngine.Object)Instantiate(this.Main);
+			var newMain = Instantiate(this.Main);
 			newMain.name = "Main";
 		}
     }

@@ -112,9 +112,9 @@ public class Level : MonoBehaviour {
 				BarrelBonus[i] = UnityEngine.Random.Range(0, 2); //1 is crystal
 				if(i==BarrelBonus.Length-1)
 				{
-					for(int u=0;u<(4);u++)
+					for(int u=0;u<4;u++)
 					{
-						BarrelBonus[UnityEngine.Random.Range(0, BarrelBonus.Length)] = 2; //2 is boots
+						BarrelBonus[UnityEngine.Random.Range(0, BarrelBonus.Length)] = 2; //2 is the explosion
 					}
 				}
 			}

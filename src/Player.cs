@@ -746,7 +746,7 @@ public class Player : MonoBehaviour {
 			CurMana+=mana;
 		}
 	}
-	// show rune procc
+	// show rune proc
 	public void ShowRuneEffect(int id)
 	{
 		_showRuneObj.GetComponent<MeshFilter>().mesh.uv=_main.GetComponent<Main>().Runes[id].AtlasUv;

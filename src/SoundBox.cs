@@ -89,7 +89,7 @@ public class SoundBox : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Fades in ten steps of 0.1 over about 0.2 seconds, then restores full volume so the next
+	/// Fades out in ten steps of 0.1 over about 0.2 seconds, then restores full volume so the next
 	/// track starts audible.
 	/// </summary>
 	public IEnumerator StopMusic () {
